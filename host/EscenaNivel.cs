@@ -91,7 +91,9 @@ public static class EscenaNivel
         Referencia(marca, REF.MARCA_LUMINOSA_HOSPITAL);
         Con<MeshRenderer>(marca, m => m.sharedMaterial = new Material { name = "Luz" });
         Con<SetRenderQueue>(marca, s => { s.queue = 3000; s.queues = new[] { 3100 }; });
-        Referencia(Objeto("PuntoLlegada", hospital, 0, 0, 5), REF.PUNTO_LLEGADA_HOSPITAL);
+        GameObject llegada = Objeto("PuntoLlegada", hospital, 0, 0, 5);
+        llegada.transform.localRotation = Quaternion.Euler(0, 180, 0);
+        Referencia(llegada, REF.PUNTO_LLEGADA_HOSPITAL);
         return hospital;
     }
 

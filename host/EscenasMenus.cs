@@ -71,7 +71,7 @@ public static class EscenasMenus
         {
             GameObject boton = Ui("Nivel" + nro, panel);
             boton.AddComponent<Image>();
-            Con<FadeAlphaTweenUI>(boton, f => f.enabled = false);
+            Con<FadeAlphaTweenUI>(boton, f => { f.fromAlfa = 0; f.toTargetAlfa = 1; f.enabled = false; });
             GUINivel gui = boton.AddComponent<GUINivel>();
             gui.nroNivel = nro;
             gui.nombreNivel = Juego.Niveles[nro - 1];

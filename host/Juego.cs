@@ -92,7 +92,7 @@ public class Juego
         Engine.Frame();
     }
 
-    /// <summary>Places an object, at a point or at another object; it stands in for driving.</summary>
+    /// <summary>Places an object at a point, or where another object is and turned as it is; it stands in for driving.</summary>
     private void Mover(string[] partes)
     {
         GameObject objeto = Buscar(partes[1]);
@@ -102,8 +102,15 @@ public class Juego
             salida.WriteLine("no object: " + string.Join(" ", partes.Skip(1)));
             return;
         }
-        objeto.transform.position = destino != null ? destino.transform.position
-            : new Vector3(Numero(partes[2]), Numero(partes[3]), Numero(partes[4]));
+        if (destino != null)
+        {
+            objeto.transform.position = destino.transform.position;
+            objeto.transform.rotation = destino.transform.rotation;
+        }
+        else
+        {
+            objeto.transform.position = new Vector3(Numero(partes[2]), Numero(partes[3]), Numero(partes[4]));
+        }
         Engine.Frame();
     }
 

@@ -27,7 +27,9 @@ public class ControladorAudio : MonoBehaviour
 	static void Init ()
 	{
 		// The clip count comes from config. A count above the number of enum values yields keys
-		// with no name, and a count below it leaves later names missing.
+		// with no name, and a count below it leaves later names missing. The dictionary is static,
+		// so the clips of the level loaded before are dropped first.
+		clipsAudio.Clear();
 		int cantClips = int.Parse(ConfigSingleton.Instance.option[ConfigSingleton.CANT_CLIPS_AUDIO]);
 		string nombre = string.Empty;
 		NOMBRES_CLIPS_AUDIO indice = NOMBRES_CLIPS_AUDIO.ARRANQUE;
@@ -41,9 +43,7 @@ public class ControladorAudio : MonoBehaviour
 	
 	public static AudioClip ObtenerAudioClip(NOMBRES_CLIPS_AUDIO nombre)
 	{
-		// This loads on demand if called before any Awake. A second Init with clips already
-		// present would throw on a duplicate key, which is why it runs only when the dictionary is
-		// empty.
+		// This loads on demand if called before any Awake.
 		if(clipsAudio.Count == 0)
 			Init();
 		return clipsAudio[nombre];

@@ -72,8 +72,8 @@ public class radar : MonoBehaviour
     private Dictionary<string, Sprite> listadoSpritesObjetosRadar = new Dictionary<string, Sprite>();
 
     /// <summary>
-    /// Starts true and is never set false in the shown code, so the street sprite load, the Update
-    /// rotation and the per-frame street positioning only run if that changes.
+    /// Starts true and is cleared in Start when the settings name a street map; only then are the
+    /// street sprite load, the Update rotation and the per-frame street positioning run.
     /// </summary>
     private bool sinCalles = true;
     
@@ -119,6 +119,7 @@ public class radar : MonoBehaviour
         }
         else
         {
+            sinCalles = false;
             nombre = nombrePathImagenesCalles + nombreCalle;
         }
         

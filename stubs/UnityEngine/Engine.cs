@@ -45,6 +45,12 @@ namespace UnityEngine
         /// <summary>A fresh run: no scene, time zero, and the given scenes in build order.</summary>
         public static void Begin(IEnumerable<(string name, Action build)> buildOrder, string resourcesPath, string playerPrefsPath)
         {
+            // What an earlier run left is gone, as when its process ended.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects = new List<GameObject>();
             invokes = new List<Invocation>();
             coroutines = new List<Coroutine>();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -98,17 +99,41 @@ public sealed class Partida : IDisposable
         return Comandos("wait 1.1", "click Comenzar", "wait 1");
     }
 
-    /// <summary>Runs until a patient has called, at most the given seconds.</summary>
-    public string EsperarLlamada(float segundos = 15)
+    /// <summary>Runs until the condition holds, at most the given seconds; what was printed meanwhile.</summary>
+    public string EsperarHasta(Func<bool> condicion, float segundos)
     {
         salida.GetStringBuilder().Clear();
-        for (float t = 0; t < segundos && Juego.Buscar("ENFERMO") == null; t += 0.1f)
+        for (float t = 0; t < segundos && !condicion(); t += 0.1f)
         {
             Juego.Esperar(0.1f);
         }
-        Assert.NotNull(Juego.Buscar("ENFERMO"));
+        Assert.True(condicion());
         Juego.ImprimirPantalla();
         return salida.ToString();
+    }
+
+    /// <summary>Runs until a patient has called, at most the given seconds.</summary>
+    public string EsperarLlamada(float segundos = 15)
+    {
+        return EsperarHasta(() => Juego.Buscar("ENFERMO") != null, segundos);
+    }
+
+    /// <summary>Runs until the summary's button can be pressed.</summary>
+    public string EsperarResumen()
+    {
+        return EsperarHasta(() => Juego.Buscar("BotonResumen") is GameObject boton && Juego.Visible(boton.GetComponent<Button>()), 150);
+    }
+
+    /// <summary>Through the menus to a won last level and its summary's button, into the ad screen.</summary>
+    public static Partida HastaElAnuncio(string preferencias)
+    {
+        Partida partida = new Partida("ESTA_BLOQUEADO2 = 0\n" + preferencias, (nivel, xml) =>
+            xml.Replace("<CANT_ENFERMOS_EN_NIVEL>3<", "<CANT_ENFERMOS_EN_NIVEL>1<").Replace("<ENFERMOS_NECESARIOS_SALVAR>2<", "<ENFERMOS_NECESARIOS_SALVAR>1<"));
+        partida.Comenzar(2);
+        partida.SalvarPaciente();
+        partida.EsperarResumen();
+        partida.Comandos("click BotonResumen", "wait 1.6");
+        return partida;
     }
 
     /// <summary>Picks up the calling patient and takes it to the hospital, until the coins are given.</summary>

@@ -125,14 +125,14 @@ public sealed class Partida : IDisposable
     }
 
     /// <summary>Through the menus to a won last level and its summary's button, into the ad screen.</summary>
-    public static Partida HastaElAnuncio(string preferencias)
+    public static Partida HastaElAnuncio(string preferencias, out string llegada)
     {
         Partida partida = new Partida("ESTA_BLOQUEADO2 = 0\n" + preferencias, (nivel, xml) =>
             xml.Replace("<CANT_ENFERMOS_EN_NIVEL>3<", "<CANT_ENFERMOS_EN_NIVEL>1<").Replace("<ENFERMOS_NECESARIOS_SALVAR>2<", "<ENFERMOS_NECESARIOS_SALVAR>1<"));
         partida.Comenzar(2);
         partida.SalvarPaciente();
         partida.EsperarResumen();
-        partida.Comandos("click BotonResumen", "wait 1.6");
+        llegada = partida.Comandos("click BotonResumen", "wait 1.6");
         return partida;
     }
 

@@ -75,7 +75,7 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors;

@@ -108,7 +108,7 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { Linear = 1 }
 
     public static class RenderSettings
     {
@@ -116,7 +116,7 @@ namespace UnityEngine
         public static bool fog;
         public static Color fogColor;
         public static float fogDensity;
-        public static FogMode fogMode = FogMode.ExponentialSquared;
+        public static FogMode fogMode;
     }
 
     public class Rigidbody : Component

@@ -39,8 +39,8 @@ namespace UnityEngine
         /// <summary>The names of the clips started since the host last took them.</summary>
         public static readonly List<string> Sounds = new List<string>();
         public static bool QuitRequested { get; internal set; }
-        public static string LoadedLevelName { get; private set; }
-        public static int LoadedLevel { get; private set; }
+        internal static string LoadedLevelName { get; private set; }
+        internal static int LoadedLevel { get; private set; }
 
         /// <summary>A fresh run: no scene, time zero, and the given scenes in build order.</summary>
         public static void Begin(IEnumerable<(string name, Action build)> buildOrder, string resourcesPath, string playerPrefsPath)
@@ -372,7 +372,7 @@ namespace UnityEngine
         public static float time { get { return Engine.frame * Engine.DeltaTime; } }
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {

@@ -26,7 +26,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static Object Instantiate(Object original) { return Engine.Instantiate((GameObject)original, null, null); }

@@ -101,7 +101,7 @@ namespace UnityEngine
             try { scenes[index].build(); }
             finally { loading = false; }
             foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy) Wake(go);
+                if (go.activeInHierarchy) WakeOwn(go);
         }
 
         /// <summary>One frame: key input, Start, triggers, Update, Invoke, coroutines, LateUpdate, Destroy, scene swap.</summary>
@@ -156,20 +156,24 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) { return !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy; }
 
-        /// <summary>Awake and OnEnable for the behaviours of an object that has become active.</summary>
+        /// <summary>Awake and OnEnable for the behaviours of an object that has become active, and of its active children.</summary>
         static void Wake(GameObject go)
         {
-            foreach (Transform t in go.GetComponentsInChildren<Transform>())
-                foreach (Component c in t.gameObject.components.ToArray())
+            foreach (Transform t in go.GetComponentsInChildren<Transform>()) WakeOwn(t.gameObject);
+        }
+
+        static void WakeOwn(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray())
+            {
+                if (c.destroyed) continue;
+                if (c is MonoBehaviour b)
                 {
-                    if (c.destroyed) continue;
-                    if (c is MonoBehaviour b)
-                    {
-                        if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-                        if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
-                    }
-                    else if (c is Behaviour other && other.enabled) other.OnEnabled();
+                    if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
+                    if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
                 }
+                else if (c is Behaviour other && other.enabled) other.OnEnabled();
+            }
         }
 
         internal static void Activated(GameObject go) { if (!loading && !go.isPrefab) Wake(go); }

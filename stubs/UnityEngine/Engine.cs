@@ -46,16 +46,7 @@ namespace UnityEngine
         public static void Begin(IEnumerable<(string name, Action build)> buildOrder, string resourcesPath, string playerPrefsPath)
         {
             // What an earlier run left is gone, as when its process ended.
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components) c.destroyed = true;
-            }
-            objects = new List<GameObject>();
-            invokes = new List<Invocation>();
-            coroutines = new List<Coroutine>();
-            toDestroy = new List<Object>();
-            overlaps = new HashSet<(Collider, Collider)>();
+            EndScene();
             scenes = new List<(string, Action)>(buildOrder);
             frame = 0;
             pendingLevel = -1;
@@ -85,6 +76,19 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 foreach (Component c in go.components.ToArray())
                     if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy", null);
+            EndScene();
+            LoadedLevel = index;
+            LoadedLevelName = scenes[index].name;
+            loading = true;
+            try { scenes[index].build(); }
+            finally { loading = false; }
+            foreach (GameObject go in objects.ToArray())
+                if (go.activeInHierarchy) WakeOwn(go);
+        }
+
+        /// <summary>Every object of the scene is gone, with what was pending for it.</summary>
+        static void EndScene()
+        {
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -95,13 +99,6 @@ namespace UnityEngine
             coroutines.Clear();
             overlaps.Clear();
             toDestroy.Clear();
-            LoadedLevel = index;
-            LoadedLevelName = scenes[index].name;
-            loading = true;
-            try { scenes[index].build(); }
-            finally { loading = false; }
-            foreach (GameObject go in objects.ToArray())
-                if (go.activeInHierarchy) WakeOwn(go);
         }
 
         /// <summary>One frame: key input, Start, triggers, Update, Invoke, coroutines, LateUpdate, Destroy, scene swap.</summary>
@@ -164,16 +161,18 @@ namespace UnityEngine
 
         static void WakeOwn(GameObject go)
         {
-            foreach (Component c in go.components.ToArray())
+            foreach (Component c in go.components.ToArray()) WakeComponent(c);
+        }
+
+        static void WakeComponent(Component c)
+        {
+            if (c.destroyed) return;
+            if (c is MonoBehaviour b)
             {
-                if (c.destroyed) continue;
-                if (c is MonoBehaviour b)
-                {
-                    if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-                    if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
-                }
-                else if (c is Behaviour other && other.enabled) other.OnEnabled();
+                if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
+                if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
             }
+            else if (c is Behaviour other && other.enabled) other.OnEnabled();
         }
 
         internal static void Activated(GameObject go) { if (!loading && !go.isPrefab) Wake(go); }
@@ -181,13 +180,7 @@ namespace UnityEngine
         /// <summary>A component added outside a scene load wakes at once.</summary>
         internal static void Added(Component c)
         {
-            if (loading || c.gameObject.isPrefab || !c.gameObject.activeInHierarchy) return;
-            if (c is MonoBehaviour b)
-            {
-                b.awoken = true;
-                Call(b, "Awake", null);
-                if (b.enabled && !b.destroyed) Call(b, "OnEnable", null);
-            }
+            if (!loading && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy) WakeComponent(c);
         }
 
         /// <summary>Takes an object and its children out of the scene, to be instantiated as a prefab.</summary>

@@ -11,7 +11,7 @@ using REF = NombresReferencias.NOMBRES_REFERENCIAS;
 public static class EscenaNivel
 {
     /// <summary>The patient models that the settings may name, as Prefabs/Enfermos/&lt;model&gt;.</summary>
-    public static readonly string[] ModelosEnfermos = { "EnfermoAnciano", "EnfermaJoven" };
+    private static readonly string[] ModelosEnfermos = { "EnfermoAnciano", "EnfermaJoven" };
 
     public static void Construir()
     {

@@ -37,17 +37,15 @@ public class DesactivarInteractividadUI : MonoBehaviour {
 
 	public void Activar(bool activar){
 		if(botonesADesactivar!=null){
+			canvas.blocksRaycasts = activar;
+			canvas.interactable = activar;
 			for(int i=0;i<botonesADesactivar.Length;i++){
 				if(activar){
-					canvas.blocksRaycasts = activar;
-					canvas.interactable = activar ;
 					botonesADesactivar[i].colors = colorsBotones[i];
 				}else{
 					// The disabled block only carries the copied disabledColor with alpha 0, so
 					// the other colours on these buttons fall back to defaults while disabled.
 					botonesADesactivar[i].colors = colorsBotonesDesactivados[i];
-					canvas.blocksRaycasts = activar;
-					canvas.interactable = activar;
 				}
 			}
 		}

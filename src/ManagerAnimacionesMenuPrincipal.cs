@@ -30,6 +30,7 @@ public class ManagerAnimacionesMenuPrincipal : MonoBehaviour {
 	}
     public void FadeSettingsIn()
     {
+        CancelInvoke("DesactivarSettings");
         panelSettings.SetActive(true);
         fadeSettings.Reset();
     }
@@ -42,6 +43,7 @@ public class ManagerAnimacionesMenuPrincipal : MonoBehaviour {
     }
 	public void FadeExitIn()
 	{
+        CancelInvoke("DesactivarExit");
         panelExit.SetActive(true);
 		fadeExit.Reset ();
 	}

@@ -44,10 +44,11 @@ public class ManagerAvisosEnPantalla : MonoBehaviour
 	}
 	public void PlayAnimation(string textoAMostrar)
 	{
-		// Both branches restart the message with the new text; the else also cancels the pending
-		// fade-out so the earlier timer cannot cut the new message short.
+		// Both branches restart the message with the new text; the first cancels a pending end of a
+		// fading-out message, the else the pending fade-out, so no earlier timer cuts it short.
 		if(etapa != ETAPA_AVISO.ANIM_IN)
 		{
+			CancelInvoke("TerminarMensaje");
 			etapa = ETAPA_AVISO.ANIM_IN;
 			texto.text = textoAMostrar;
 			fade.Reset();

@@ -37,7 +37,7 @@ public class ManagerEscenaJuego : MonoBehaviour
     private bool enPausa;
     /// <summary>
     /// While true, Escape is ignored. It is set while the GUI fades out for pickup or arrival, and
-    /// cleared only in OnEnfermoEnAmbulancia.
+    /// cleared only in OnEnfermoEnAmbulancia; the end-of-level summary sets it for good.
     /// </summary>
     private bool enAnimacion;
 
@@ -203,9 +203,6 @@ public class ManagerEscenaJuego : MonoBehaviour
     public void PostReiniciarNivel()
     {
         Singleton<ManagerNotificaciones>.Instance.PostNotification(this, NombresNotificaciones.OnReiniciarJuego);
-        // Reloads the current scene by its own name.
-        nombreNivelACargar = Application.loadedLevelName;
-        CargarNivel(nombreNivelACargar);
     }
 
     public void PostReiniciarAmbulancia()
@@ -244,6 +241,7 @@ public class ManagerEscenaJuego : MonoBehaviour
         fadeResumen.Reset();
         fadeGUI.ResetReversa();
         enPausa = true;
+        enAnimacion = true;
         // The GUI is deactivated only after its reverse fade has run, so the fade stays visible.
         Invoke("SacarPanelGUIEnResumenInvoke", fadeGUI.tiempoDuracion);
     }
@@ -291,7 +289,8 @@ public class ManagerEscenaJuego : MonoBehaviour
 
     private void OnReiniciarJuego(Component sender)
     {
-        SMGameEnvironment.Instance.SceneManager.LoadLevel(Application.loadedLevelName, "SMFadeTransition");
+        // Reloads the current scene by its own name, after the music fade.
+        CargarNivel(Application.loadedLevelName);
     }
 
     private void OnRecogiendoEnfermo(Component sender)

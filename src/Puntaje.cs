@@ -79,13 +79,15 @@ public class Puntaje : MonoBehaviour {
     {
         if (animacionImage != null)
         {
+            // The animator plays only while enabled, so stopping it is disabling it.
             if (activar)
             {
+                animacionImage.enabled = true;
                 animacionImage.Play(0);
             }
             else
             {
-                animacionImage.StopPlayback();
+                animacionImage.enabled = false;
             }
         }
     }

@@ -130,36 +130,34 @@ public class radar : MonoBehaviour
         }
         
 
-        // creacion del sprite de la ambulancia
-        if (mostrarObjetoCentral)
-        {
-            GameObject temporal = (GameObject)Instantiate(modeloPrefabObjetoEnRadar);
-            spriteObjetoCentral = temporal.GetComponent<Image>();
-            // Throws KeyNotFoundException if the configured texture name is not among the sprites
-            // loaded from Resources.
-            texturaObjetoCentral = listadoSpritesObjetosRadar[ConfigSingleton.Instance.option["Textura_Objeto_Central"]];
+        // creacion del sprite de la ambulancia: it is made even when not shown, since the other
+        // icons are placed from it and the central transform is read with it.
+        GameObject temporal = (GameObject)Instantiate(modeloPrefabObjetoEnRadar);
+        temporal.SetActive(mostrarObjetoCentral);
+        spriteObjetoCentral = temporal.GetComponent<Image>();
+        // Throws KeyNotFoundException if the configured texture name is not among the sprites
+        // loaded from Resources.
+        texturaObjetoCentral = listadoSpritesObjetosRadar[ConfigSingleton.Instance.option["Textura_Objeto_Central"]];
 
-            spriteObjetoCentral.sprite = texturaObjetoCentral;
+        spriteObjetoCentral.sprite = texturaObjetoCentral;
 
-            spriteObjetoCentral.transform.SetParent(parentObjetosEnRadar.transform);
-            spriteObjetoCentral.rectTransform.position = Vector3.zero;
-            spriteObjetoCentral.rectTransform.rotation = parentObjetosEnRadar.GetComponent<RectTransform>().rotation;
-            spriteObjetoCentral.rectTransform.localScale = parentObjetosEnRadar.GetComponent<RectTransform>().localScale;
-            spriteObjetoCentral.rectTransform.anchoredPosition = new Vector2(0.5f, 0.5f);
-            spriteObjetoCentral.rectTransform.sizeDelta = sizeRelativoObjetoCentral;
-            spriteObjetoCentral.preserveAspect = true;
+        spriteObjetoCentral.transform.SetParent(parentObjetosEnRadar.transform);
+        spriteObjetoCentral.rectTransform.position = Vector3.zero;
+        spriteObjetoCentral.rectTransform.rotation = parentObjetosEnRadar.GetComponent<RectTransform>().rotation;
+        spriteObjetoCentral.rectTransform.localScale = parentObjetosEnRadar.GetComponent<RectTransform>().localScale;
+        spriteObjetoCentral.rectTransform.anchoredPosition = new Vector2(0.5f, 0.5f);
+        spriteObjetoCentral.rectTransform.sizeDelta = sizeRelativoObjetoCentral;
+        spriteObjetoCentral.preserveAspect = true;
 
-            transformObjetoCentral = Singleton<ManagerReferencias>.Instance.ObtenerReferencia(NombresReferencias.NOMBRES_REFERENCIAS.OBJETO_REAL_CENTRAL_RADAR).GetComponent<Transform>();
+        transformObjetoCentral = Singleton<ManagerReferencias>.Instance.ObtenerReferencia(NombresReferencias.NOMBRES_REFERENCIAS.OBJETO_REAL_CENTRAL_RADAR).GetComponent<Transform>();
 
-            // Seeds the largest icon size, so the clamping margin in InicializarDimensionesRadar
-            // covers the central icon too.
-            maximoSizeObjetoEnRadar = spriteObjetoCentral.rectTransform.sizeDelta;
-        }
+        // Seeds the largest icon size, so the clamping margin in InicializarDimensionesRadar
+        // covers the central icon too.
+        maximoSizeObjetoEnRadar = spriteObjetoCentral.rectTransform.sizeDelta;
 
 
         // Must run before InicializarDimensionesRadar, which reads maximoSizeObjetoEnRadar from
-        // the created icons. Also, when mostrarObjetoCentral is false, spriteObjetoCentral and
-        // transformObjetoCentral stay null and later code dereferences them.
+        // the created icons.
         InstanciarObjetosEnElRadar();
         InicializarDimensionesRadar();
 
@@ -308,9 +306,7 @@ public class radar : MonoBehaviour
        
         
         posObjetoTemporal.x += spriteObjetoCentral.rectTransform.localPosition.x;
-        // Y is subtracted while X is added, so the two axes are offset by the central icon in
-        // opposite directions.
-        posObjetoTemporal.y -= spriteObjetoCentral.rectTransform.localPosition.y;  
+        posObjetoTemporal.y += spriteObjetoCentral.rectTransform.localPosition.y;  
 
         // seteamos la posicion del objeto en el radar
         obj.SetPositionGUI(posObjetoTemporal);

@@ -17,6 +17,11 @@ public class SetUpGame : MonoBehaviour {
 		Chartboost.cacheMoreApps (CBLocation.Default);
 	}
 	
+	void OnDestroy()
+	{
+		Chartboost.didFailToLoadInterstitial -= didFailToLoadInterstitial;
+	}
+	
 	void Update()
 	{
 		// Availability is polled only every 31 frames, so a newly cached ad can wait that long to

@@ -32,12 +32,10 @@ namespace ChartboostSDK
 
         public static void setAutoCacheAds(bool autoCacheAds) { }
 
-        /// <summary>With no network the load fails at once; a listener on a destroyed object is not called.</summary>
+        /// <summary>With no network the load fails at once.</summary>
         public static void cacheInterstitial(CBLocation location)
         {
-            if (interstitials.Contains(location) || didFailToLoadInterstitial == null) return;
-            foreach (Action<CBLocation, CBImpressionError> listener in didFailToLoadInterstitial.GetInvocationList())
-                if (!(listener.Target is UnityEngine.Object owner) || owner) listener(location, CBImpressionError.InternetUnavailable);
+            if (!interstitials.Contains(location)) didFailToLoadInterstitial?.Invoke(location, CBImpressionError.InternetUnavailable);
         }
 
         public static void cacheMoreApps(CBLocation location) { }

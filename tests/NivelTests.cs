@@ -123,8 +123,10 @@ public class NivelTests
             Assert.Equal(150, PlayerPrefs.GetInt("CartoonRaceGold"));
             Assert.False(Activo("LuzRoja") || Activo("MarcaLuminosa"));
 
+            Assert.True(Partida.Componente<Animator>("ImagenMonedas").enabled);
             pantalla = partida.Pantalla("wait 2");
             Assert.Contains("text TextoMonedas: 150", pantalla);
+            Assert.False(Partida.Componente<Animator>("ImagenMonedas").enabled);
             Assert.Contains("text EnfermosSalvados: SAVED    :    1   /   2", pantalla);
             partida.EsperarLlamada(10.5f);
         }
@@ -229,6 +231,8 @@ public class NivelTests
             Assert.Equal(1, PlayerPrefs.GetInt("_NIVEL_SUPERADO1"));
             Assert.Equal(2, PlayerPrefs.GetInt("_CANT_ESTRELLAS1"));
             Assert.Equal(0, PlayerPrefs.GetInt("ESTA_BLOQUEADO2"));
+            // Escape neither closes a pause nor opens one over the summary.
+            Assert.DoesNotContain("TextoPausa", partida.Pantalla("key Escape", "wait 1", "key Escape", "wait 1"));
 
             pantalla = partida.Comandos("click BotonResumen", "wait 1.6");
             Assert.Contains("== Escena_Ciudad_02_build", pantalla);
@@ -300,11 +304,15 @@ public class NivelTests
             Assert.DoesNotContain("button Continuar", pantalla);
             Assert.Contains("button Continuar", partida.Pantalla("click VolverPausa", "wait 1.1"));
 
+            // The music fades out before the level loads again.
             pantalla = partida.Comandos("click SalirNivel", "wait 1", "click Reiniciar", "wait 1");
+            Assert.DoesNotContain("text TextoPresentacion", pantalla);
+            Assert.InRange(AudioListener.volume, 0.1f, 0.6f);
+            pantalla = partida.Comandos("wait 0.6");
             Assert.Contains("text TextoPresentacion", pantalla);
             Assert.DoesNotContain("exception", pantalla);
 
-            partida.Comandos("wait 1", "click Comenzar", "wait 1", "key Escape", "wait 1", "click SalirNivel", "wait 1", "click Abandonar", "wait 1");
+            partida.Comandos("wait 1.1", "click Comenzar", "wait 1", "key Escape", "wait 1", "click SalirNivel", "wait 1", "click Abandonar", "wait 1");
             Assert.Equal("Escena_Ciudad_01_build", Application.loadedLevelName);
             Assert.StartsWith("== MenuPrincipal", partida.Pantalla("wait 0.6"));
         }
@@ -504,6 +512,16 @@ public class NivelTests
             partida.Comandos("wait 4.6");
             Assert.InRange(Partida.Componente<Text>("TextoAviso").alpha, 0.01f, 0.9f);
             Assert.DoesNotContain("TextoAviso", partida.Pantalla("wait 0.5"));
+
+            // A notice given while one fades out, then another: each stays its full time.
+            ManagerAvisosEnPantalla avisos = Partida.Componente<ManagerAvisosEnPantalla>("AvisoEnPantalla");
+            avisos.PlayAnimation("UNO");
+            partida.Comandos("wait 5.2");
+            avisos.PlayAnimation("DOS");
+            partida.Comandos("wait 0.6");
+            avisos.PlayAnimation("TRES");
+            partida.Comandos("wait 4.7");
+            Assert.Equal(1, Partida.Componente<Text>("TextoAviso").alpha);
         }
     }
 }

@@ -185,7 +185,6 @@ namespace UnityEngine
     {
         public bool playing { get; private set; }
         public void Play(int stateNameHash) { playing = true; }
-        public void StopPlayback() { playing = false; }
         public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) { return new AnimationInfo[0]; }
     }
 }

@@ -73,9 +73,6 @@ namespace UnityEngine
         /// <summary>Loads a scene now: every object is built first, then each Awake and OnEnable runs in creation order.</summary>
         public static void Load(int index)
         {
-            foreach (GameObject go in objects.ToArray())
-                foreach (Component c in go.components.ToArray())
-                    if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy", null);
             EndScene();
             LoadedLevel = index;
             LoadedLevelName = scenes[index].name;
@@ -89,6 +86,9 @@ namespace UnityEngine
         /// <summary>Every object of the scene is gone, with what was pending for it.</summary>
         static void EndScene()
         {
+            foreach (GameObject go in objects.ToArray())
+                foreach (Component c in go.components.ToArray())
+                    if (c is MonoBehaviour b && b.awoken) Call(b, "OnDestroy", null);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;

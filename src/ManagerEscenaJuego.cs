@@ -253,6 +253,7 @@ public class ManagerEscenaJuego : MonoBehaviour
 
     private void OnPausaOn(Component sender)
     {
+        CancelInvoke("DesactivarPanelPausa");
         panelPausa.SetActive(true);
         fadePausa.Reset();
         fadeGUI.ResetReversa();
@@ -273,6 +274,7 @@ public class ManagerEscenaJuego : MonoBehaviour
 
     private void OnExitOn(Component sender)
     {
+        CancelInvoke("DesactivarPanelExit");
         panelExit.SetActive(true);
         fadeExit.Reset();
         // The exit panel replaces the pause panel: pause fades out while exit fades in. OnExitOff

@@ -267,6 +267,8 @@ public class NivelTests
         {
             partida.Comenzar(1);
             Assert.Contains("text TextoPausa: PAUSE", partida.Pantalla("key Escape", "wait 1"));
+            // Reopened while it fades out, the pause panel stays.
+            Assert.Contains("button Continuar", partida.Pantalla("key Escape", "wait 0.2", "key Escape", "wait 1"));
             partida.Comandos("wait 5");
             Assert.Null(Juego.Buscar("ENFERMO"));
             partida.Comandos("key Escape");
@@ -303,9 +305,11 @@ public class NivelTests
             Assert.Contains("button Abandonar", pantalla);
             Assert.DoesNotContain("button Continuar", pantalla);
             Assert.Contains("button Continuar", partida.Pantalla("click VolverPausa", "wait 1.1"));
+            // Reopened while it fades out, the exit panel stays.
+            Assert.Contains("button Abandonar", partida.Pantalla("click SalirNivel", "wait 1", "click VolverPausa", "wait 0.2", "click SalirNivel", "wait 1"));
 
             // The music fades out before the level loads again.
-            pantalla = partida.Comandos("click SalirNivel", "wait 1", "click Reiniciar", "wait 1");
+            pantalla = partida.Comandos("click Reiniciar", "wait 1");
             Assert.DoesNotContain("text TextoPresentacion", pantalla);
             Assert.InRange(AudioListener.volume, 0.1f, 0.6f);
             pantalla = partida.Comandos("wait 0.6");
